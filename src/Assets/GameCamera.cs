@@ -1,0 +1,22 @@
+using UnityEngine;
+
+public class GameCamera : MonoBehaviour {
+	private static GameCamera instance;
+	// the top, bottom, left and right coordinates of the screen
+	public static Vector2 left, right, top, bottom, center;
+	// width and height of the playzone
+	public static float width, height;
+
+	void Awake() {
+		instance = this;
+		center = base.camera.rect.center;
+		top = base.camera.rect.center + new Vector2(0, base.camera.orthographicSize);
+		bottom = base.camera.rect.center - new Vector2(0, base.camera.orthographicSize);
+		left = (Vector2)base.camera.ScreenToWorldPoint(new Vector3(0,0,0));
+		left += new Vector2(0, base.camera.rect.center.y);
+		right = (Vector2)base.camera.ScreenToWorldPoint(new Vector3(base.camera.pixelRect.xMax,0,0));
+		right += new Vector2(0, base.camera.rect.center.y);
+		width = right.x - left.x;
+		height = top.y - bottom.y;
+	}
+}
