@@ -123,7 +123,6 @@ namespace UnityEngine {
 		public GameObject gameObject;
 
 		public Transform transform { get { return gameObject.transform; } }
-		public string tag { get { return gameObject.tag; } }
 		public Rigidbody2D rigidbody2D { get { return GetComponent<Rigidbody2D>(); } }
 		public Collider2D collider2D { get { return GetComponent<Collider2D>(); } }
 		public AudioSource audio { get { return GetComponent<AudioSource>(); } }

@@ -60,7 +60,7 @@ namespace UnityEngine {
 	}
 
 	public enum FilterMode {
-		Point, Bilinear
+		Point
 	}
 
 	public class Texture2D : Object {
