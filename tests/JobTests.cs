@@ -58,6 +58,8 @@ public class JobTests {
 		Assert.Equal(new object[] { 1f, 0f, true, false, true }, new object[] { p1.GetXMoveSpeed(), p1.GetYMoveSpeed(), p1.GetJumpButtonDown(), p1.GetShootUpButtonDown(), p1.GetShootDownButtonDown() });
 		Input.keys = new HashSet<KeyCode> { KeyCode.D, KeyCode.G, KeyCode.LeftArrow, KeyCode.DownArrow, KeyCode.O };
 		Assert.Equal(new object[] { 1f, true, -1f, 1f, true }, new object[] { p0.GetXMoveSpeed(), p0.GetShootDownButtonDown(), p1.GetXMoveSpeed(), p1.GetYMoveSpeed(), p1.GetShootUpButtonDown() });
+		Run(1, KeyCode.W);
+		Assert.Equal(new object[] { false, true }, new object[] { p0.GetJumpButtonDown(), p0.GetJumpButton() });
 		Input.keys.Clear();
 		Input.axes["Player0LeftH"] = 0.7f;
 		Input.axes["Player1LeftH"] = -0.9f;
