@@ -109,7 +109,7 @@ namespace UnityEngine {
 
 		static void Each(string method) {
 			foreach (MonoBehaviour b in Scene.Behaviours()) {
-				if (!b.enabled || !b.gameObject.activeInHierarchy || b.destroyed) continue;
+				if (!b.enabled || !b.gameObject.activeInHierarchy) continue;
 				if (method != "Start") {
 					b.Call(method);
 				} else if (!b.started) {

@@ -166,14 +166,14 @@ namespace UnityEngine {
 
 	public class MonoBehaviour : Behaviour {
 		internal bool awoken, started;
-		static Dictionary<string, MethodInfo> methods = new Dictionary<string, MethodInfo>();
+		static Dictionary<(Type, string), MethodInfo> methods = new Dictionary<(Type, string), MethodInfo>();
 
 		public void Invoke(string methodName, float time) {
 			Scene.invokes.Add(new Scene.Invocation { behaviour = this, method = methodName, time = Time.time + time });
 		}
 
 		internal void Call(string method, object argument = null) {
-			string key = GetType().FullName + "." + method;
+			(Type, string) key = (GetType(), method);
 			MethodInfo m;
 			if (!methods.TryGetValue(key, out m)) {
 				m = methods[key] = GetType().GetMethod(method, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);

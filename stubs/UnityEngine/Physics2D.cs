@@ -116,6 +116,7 @@ namespace UnityEngine {
 		// gravity and forces move each body; a body's box is pushed out of boxes with no body; then the enter and exit messages
 		internal static void Step() {
 			List<Collider2D> colliders = Colliders();
+			List<Rigidbody2D> bodies = colliders.ConvertAll(c => c.attachedRigidbody);
 			HashSet<(Collider2D, Collider2D)> now = new HashSet<(Collider2D, Collider2D)>();
 			foreach (GameObject o in Scene.objects.ToArray()) {
 				Rigidbody2D body = o.GetComponent<Rigidbody2D>();
@@ -123,18 +124,18 @@ namespace UnityEngine {
 				body.velocity += (new Vector2(0, -9.81f) * body.gravityScale + body.force / body.mass) * 0.02f;
 				body.force = new Vector2(0, 0);
 				o.transform.position = (Vector2)o.transform.position + body.velocity * 0.02f;
-				foreach (Collider2D c in colliders) {
-					if (c.isTrigger || c.attachedRigidbody != body) continue;
-					foreach (Collider2D wall in colliders) {
-						if (wall.isTrigger || wall.attachedRigidbody != null || !c.Overlaps(wall)) continue;
-						PushOut(body, c, wall);
-						now.Add(colliders.IndexOf(c) < colliders.IndexOf(wall) ? (c, wall) : (wall, c));
+				for (int i = 0; i < colliders.Count; i++) {
+					if (colliders[i].isTrigger || bodies[i] != body) continue;
+					for (int j = 0; j < colliders.Count; j++) {
+						if (colliders[j].isTrigger || bodies[j] != null || !colliders[i].Overlaps(colliders[j])) continue;
+						PushOut(body, colliders[i], colliders[j]);
+						now.Add(i < j ? (colliders[i], colliders[j]) : (colliders[j], colliders[i]));
 					}
 				}
 			}
 			for (int i = 0; i < colliders.Count; i++) {
 				for (int j = i + 1; j < colliders.Count; j++) {
-					if (colliders[i].attachedRigidbody != colliders[j].attachedRigidbody && colliders[i].Overlaps(colliders[j])) now.Add((colliders[i], colliders[j]));
+					if (bodies[i] != bodies[j] && colliders[i].Overlaps(colliders[j])) now.Add((colliders[i], colliders[j]));
 				}
 			}
 			foreach ((Collider2D, Collider2D) pair in now) {
