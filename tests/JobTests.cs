@@ -111,6 +111,12 @@ public class JobTests {
 	public void Job05_HittingTheBallSendsItToTheOtherSideWithAScream() {
 		ToGameplay();
 		FaceBehaviour face = Find<Transform>("PlayerLeft").GetComponentInChildren<FaceBehaviour>();
+		// another player passing through the reach leaves the ball in it
+		Transform other = Find<Transform>("PlayerRight");
+		other.position = new Vector3(-8, -4, 0);
+		Run(1);
+		other.position = new Vector3(8, -4, 0);
+		Run(1);
 		Run(1, KeyCode.H);
 		Vector2 velocity = Find<Rigidbody2D>("Ball").velocity;
 		Assert.True(velocity.x > 0 && velocity.y > 0 && velocity.magnitude >= 15);
@@ -136,7 +142,7 @@ public class JobTests {
 		Vector2 velocity = ball.velocity;
 		Run(1, KeyCode.G);
 		Assert.Equal(velocity.x, ball.velocity.x);
-		Assert.Equal(new[] { "attackUp", "attackDown" }, Triggers("PlayerLeft", "Hands"));
+		Assert.Equal(new[] { "attackUp" }, Triggers("PlayerLeft", "Hands"));
 	}
 
 	[Fact]

@@ -14,6 +14,8 @@ public class HitTheBallIndicatorBehaviour : MonoBehaviour {
 	}
 	
 	void OnTriggerExit2D(Collider2D col) {
-		catchedBall = null;
+		if (catchedBall != null && col.gameObject == catchedBall.gameObject) {
+			catchedBall = null;
+		}
 	}
 }
