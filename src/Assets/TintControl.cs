@@ -46,14 +46,14 @@ public class TintControl : MonoBehaviour {
 
 			if (Mathf.Abs(deltaColor.r) + Mathf.Abs(deltaColor.g) + Mathf.Abs(deltaColor.b) + Mathf.Abs(deltaColor.a)
                 < Time.deltaTime * (Mathf.Abs(this.deltaColor.r) + Mathf.Abs(this.deltaColor.g) + Mathf.Abs(this.deltaColor.b) + Mathf.Abs(this.deltaColor.a))) {
-				this.SetColor(destColor);
+				SetColor(destColor);
 
 
 				if (this.onFadeFinish != null) {
 					this.onFadeFinish();
 				}
 			} else { // Fade towards destination
-				this.SetColor(this.tintColor + this.deltaColor * Time.deltaTime);
+				SetColor(this.tintColor + this.deltaColor * Time.deltaTime);
 			}
 		}
 	}

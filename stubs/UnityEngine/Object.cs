@@ -245,12 +245,4 @@ namespace UnityEngine {
 
 	public class HideInInspector : Attribute {
 	}
-
-	// TintControl calls its own static SetColor through `this.`, which the C# compiler here refuses;
-	// this passes such a call on to the script's static method, so that the script builds as it is
-	public static class StaticCallThroughThis {
-		public static void SetColor(this MonoBehaviour behaviour, Color color) {
-			behaviour.GetType().GetMethod("SetColor", BindingFlags.Static | BindingFlags.Public).Invoke(null, new object[] { color });
-		}
-	}
 }
