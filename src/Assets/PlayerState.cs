@@ -67,7 +67,7 @@ public abstract class PlayerState {
 		if (behaviour.inputController.GetShootUpButtonDown()) {
 
 			if (ball != null) {
-				ball.Shoot((0 == 1) ^ behind);
+				ball.Shoot(behind);
 				this.behaviour.face.Scream();
 			}
 
@@ -76,7 +76,7 @@ public abstract class PlayerState {
 		} else if (behaviour.inputController.GetShootDownButtonDown()) {
 
 			if (ball != null) {
-				ball.Shoot((1 == 1) ^ behind);
+				ball.Shoot(!behind);
 				this.behaviour.face.Scream();
 			}
 
@@ -103,7 +103,7 @@ public abstract class PlayerState {
 
 		if (behaviour.inputController.GetShootUpButtonDown()) {
 			if (ball != null) {
-				ball.Shoot((0 == 1) ^ behind);
+				ball.Shoot(behind);
 				this.behaviour.face.Scream();
 			}
 
@@ -111,7 +111,7 @@ public abstract class PlayerState {
 			this.behaviour.handsBatFormAnimator.SetTrigger("attackUp");
 		} else if (behaviour.inputController.GetShootDownButtonDown()) {
 			if (ball != null) {
-				ball.Shoot((1 == 1) ^ behind);
+				ball.Shoot(!behind);
 				this.behaviour.face.Scream();
 			}
 
