@@ -9,13 +9,13 @@ public class GameCamera : MonoBehaviour {
 
 	void Awake() {
 		instance = this;
-		center = base.camera.rect.center;
-		top = base.camera.rect.center + new Vector2(0, base.camera.orthographicSize);
-		bottom = base.camera.rect.center - new Vector2(0, base.camera.orthographicSize);
-		left = (Vector2)base.camera.ScreenToWorldPoint(new Vector3(0,0,0));
-		left += new Vector2(0, base.camera.rect.center.y);
-		right = (Vector2)base.camera.ScreenToWorldPoint(new Vector3(base.camera.pixelRect.xMax,0,0));
-		right += new Vector2(0, base.camera.rect.center.y);
+		center = camera.rect.center;
+		top = camera.rect.center + new Vector2(0, camera.orthographicSize);
+		bottom = camera.rect.center - new Vector2(0, camera.orthographicSize);
+		left = camera.ScreenToWorldPoint(new Vector3(0,0,0));
+		left += new Vector2(0, camera.rect.center.y);
+		right = camera.ScreenToWorldPoint(new Vector3(camera.pixelRect.xMax,0,0));
+		right += new Vector2(0, camera.rect.center.y);
 		width = right.x - left.x;
 		height = top.y - bottom.y;
 	}
