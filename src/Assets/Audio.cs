@@ -106,10 +106,9 @@ public class Audio : MonoBehaviour {
 		// if we don't loop it we dont have to bother to wait for it to finish and so we save it
 		Sound soundToReturn = null;
 		if (!config.loop) {
-			Sound addtlSound = new Sound();
-			addtlSound.source = soundObject.audio;
-			addtlSound.destroyTime = Time.realtimeSinceStartup + clip.length;
-			soundToReturn = addtlSound;
+			soundToReturn = new Sound();
+			soundToReturn.source = soundObject.audio;
+			soundToReturn.destroyTime = Time.realtimeSinceStartup + clip.length;
 			sounds.Add(soundToReturn);
 		}
 
