@@ -15,13 +15,13 @@ public class PlayerFlyingState : PlayerState {
 		// default
 		this.durationToStart = 0;
 
-		Transform newTurnIntoBatGraphics = this.behaviour.transform.FindChild("turningIntoBat");
+		Transform turningIntoBatGraphics = this.behaviour.transform.FindChild("turningIntoBat");
 
 		// suzaidziam animacija
-		newTurnIntoBatGraphics.GetComponent<Animator>().SetTrigger("animate");
+		turningIntoBatGraphics.GetComponent<Animator>().SetTrigger("animate");
 
 		// pasukam random nuo 0 iki 360
-		newTurnIntoBatGraphics.Rotate(0, 0, Random.Range(0, 360));
+		turningIntoBatGraphics.Rotate(0, 0, Random.Range(0, 360));
 	}
 
 	// ir atvirksciai

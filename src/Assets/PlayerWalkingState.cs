@@ -3,11 +3,11 @@ using UnityEngine;
 public class PlayerWalkingState : PlayerState {
 
 	public override void Update() {
-		float movementVector = this.behaviour.inputController.GetXMoveSpeed();
+		float xSpeed = this.behaviour.inputController.GetXMoveSpeed();
 		float ySpeed = this.behaviour.inputController.GetYMoveSpeed();
 
-		this.UpdateHorizontalMovement(movementVector);
-		this.UpdateAllowingToJump(movementVector, ySpeed);
+		this.UpdateHorizontalMovement(xSpeed);
+		this.UpdateAllowingToJump(xSpeed, ySpeed);
 		this.UpdateAllowingToShoot();
 	}
 }
